@@ -19,6 +19,7 @@ public class GUIClickEventReceiver : MonoBehaviour
     public void Start()
     {
         nguiManager = NGUIManager.instance;
+        playerCar = GameObject.FindWithTag("Player");
     }
 
     public void OnClick()
