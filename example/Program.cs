@@ -78,7 +78,7 @@ public static class Host {
     }
 
     public static void Popup(string value) {
-        UIPopupList popup = Find<UIPopupList>();
+        UIPopupList popup = GameObject.sceneObjects.Select(o => o.GetComponent<UIPopupList>()).First(c => c != null);
         popup.value = value;
         Call(popup.GetComponent<GUIClickEventReceiver>(), "OnValueChangeLangage");
     }
@@ -88,10 +88,6 @@ public static class Host {
         toggle.value = value;
         UIToggle.current = toggle;
         Call(toggle.GetComponent<GUIClickEventReceiver>(), toggleHandlers[name]);
-    }
-
-    public static T Find<T>() where T : class {
-        return GameObject.sceneObjects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
     }
 
     public static void Print() {
@@ -151,8 +147,7 @@ public static class Host {
         }
         I2.Loc.LocalizationManager.languages.Clear();
         I2.Loc.LocalizationManager.languages.AddRange(new[] { "English", "French" });
-        Make("MissionManager").tag = "MissionManage";
-        GameObject.sceneObjects.Last().AddComponent<MissionManager>();
+        Make("MissionManager", tag: "MissionManage").AddComponent<MissionManager>();
         BuildPlayerCar();
     }
 
@@ -160,10 +155,8 @@ public static class Host {
         Make("GameManager").AddComponent<GameManager>();
         Make("DataManager").AddComponent<DataManager>().scoreMult = 1;
         Make("StaticData").AddComponent<StaticData>().characterPrefab = new[] { Make("Voiture_0", null, false), Make("Voiture_1", null, false) };
-        Make("MissionManager").tag = "MissionManage";
-        GameObject.sceneObjects.Last().AddComponent<MissionManager>();
-        GameObject camera = Make("Main Camera");
-        camera.tag = "MainCamera";
+        Make("MissionManager", tag: "MissionManage").AddComponent<MissionManager>();
+        GameObject camera = Make("Main Camera", tag: "MainCamera");
         camera.AddComponent<CameraFollow>();
         camera.AddComponent<CameraFollowCockpit>().enabled = false;
 
@@ -200,8 +193,7 @@ public static class Host {
     /// <summary>The player car, unless one was kept from the last level.</summary>
     private static void BuildPlayerCar() {
         if (GameObject.FindWithTag("Player") != null) return;
-        GameObject playerCar = Make("PlayerCar");
-        playerCar.tag = "Player";
+        GameObject playerCar = Make("PlayerCar", tag: "Player");
         playerCar.AddComponent<Renderer>();
         Car car = playerCar.AddComponent<Car>();
         car.cubeMapParis = new Cubemap();
@@ -214,8 +206,8 @@ public static class Host {
         player.maxCollisions = 3;
     }
 
-    private static GameObject Make(string name, GameObject parent = null, bool active = true) {
-        GameObject obj = new GameObject(name);
+    private static GameObject Make(string name, GameObject parent = null, bool active = true, string tag = "Untagged") {
+        GameObject obj = new GameObject(name) { tag = tag };
         obj.transform.parent = parent?.transform;
         obj.SetActive(active);
         return obj;
