@@ -69,7 +69,8 @@ public class DataManager : MonoBehaviour {
     public void Update() {
         if (playerController == null) {
             playerController = PlayerController.instance;
-            collisionsConta = playerController.maxCollisions;
+            if (playerController != null)
+                collisionsConta = playerController.maxCollisions;
         }
     }
 

@@ -109,7 +109,7 @@ public class GUIManager : MonoBehaviour {
             }
         }
         //UPDATE LABEL
-        if(!gameManager.gamePaused && inGameDistance.text != "" + (int)getPlayC.totalMoveDistance + " m")
+        if(!gameManager.gamePaused && getPlayC != null && inGameDistance.text != "" + (int)getPlayC.totalMoveDistance + " m")
             inGameDistance.text = "" + (int)getPlayC.totalMoveDistance + " m";
 
         if (!gameManager.gamePaused && !gameManager.pass && getMission != null && PlayerPrefs.GetInt("MissionOnRoad") == 1)

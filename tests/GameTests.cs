@@ -24,7 +24,16 @@ public class GameTests {
     [Fact]
     public void RunStartsAfterTheCountdown() {
         UILabel countdown = gui.countdownL;
+        // The first step runs before the player car is there; nothing may throw.
+        PlayerController player = PlayerController.instance;
+        PlayerController.instance = null;
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter thrown = new System.IO.StringWriter();
+        System.Console.SetOut(thrown);
         Host.Wait(Host.frameTime);
+        System.Console.SetOut(console);
+        PlayerController.instance = player;
+        Assert.Equal("", thrown.ToString());
         Assert.Equal("5", countdown.text);
         Assert.True(gui.countGaMO.activeSelf && gui.putYourCardboard.activeSelf);
         Assert.Equal(new[] { "4", "3", "2", "1", "0" }, Watch(() => countdown, 6));
