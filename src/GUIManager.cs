@@ -259,7 +259,7 @@ public class GUIManager : MonoBehaviour {
                 activateObject(winPanel, true);
                 desactivIngame();
 
-                int level_p = PlayerPrefs.GetInt("LevelPlayer");
+                int level_p = PlayerPrefs.GetInt("LevelPlayer") - (dejapass3 ? 1 : 0);
 
                 // dejapass3 stops repeated Win calls from adding more than one level per run.
                 if(!dejapass3)
