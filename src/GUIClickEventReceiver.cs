@@ -313,7 +313,7 @@ public class GUIClickEventReceiver : MonoBehaviour
             break;
 
             case ClickType.backTuto:
-                GameObject.FindWithTag("tuto").gameObject.SetActive(false);
+                GameObject.FindWithTag("tuto").SetActive(false);
             break;
 
         }

@@ -71,7 +71,7 @@ public class GUIManager : MonoBehaviour {
         getMission = MissionManager.instance;
 
         // Keeps the screen awake while this scene runs.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         win = false;
         fail = false;

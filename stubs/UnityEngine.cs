@@ -46,7 +46,6 @@ namespace UnityEngine {
         public int layer;
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
         internal bool inScene => sceneObjects.Contains(this);
         protected override bool alive => inScene;
         public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
