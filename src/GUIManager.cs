@@ -234,14 +234,14 @@ public class GUIManager : MonoBehaviour {
                 // becomes 1, so a saved level is never below 1.
                 if(!passa)
                 {
-                    int addAcc = PlayerPrefs.GetInt("LevelPlayer");
-                    if(addAcc <= 0)
+                    int level_play = PlayerPrefs.GetInt("LevelPlayer");
+                    if(level_play <= 0)
                     {
                         PlayerPrefs.SetInt("LevelPlayer",1);
                     }
                     else
                     {
-                        PlayerPrefs.SetInt("LevelPlayer",addAcc);
+                        PlayerPrefs.SetInt("LevelPlayer",level_play);
                     }
                     passa = true;
                 }
